@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AMMSettings {
+	/// <summary>
+	/// As a const, its value is compiled into every assembly that reads it.
+	/// </summary>
+	public const string VERSION_NUMBER = "1.5";	
+}
