@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class MessageBoxZalrotro : MonoBehaviour {
+	public Text Message;
+
+	public void UpdateMessage (string text) {
+		Message.text = text;
+	}
+}
