@@ -21,8 +21,6 @@ public class CivilianHandler : MonoBehaviour {
         // TrainEnemyBehaviour.
         Debug.Log("name is : "+Civilian[rand].transform.parent.transform.parent.GetChild(1).transform.GetChild(0).name);
         Civilian[rand].transform.parent.transform.parent.GetChild(1).transform.GetChild(0).GetComponent<TrainEnemyBehaviour>().Civilian = Civilian[rand];
-        // This copies IsMale as it stands before the index check below reassigns it.
-        Civilian[rand].transform.parent.transform.parent.GetChild(1).transform.GetChild(0).GetComponent<TrainEnemyBehaviour>().Ismale = IsMale;
         // Indices 0 and 1 count as male, and any others as female.
         if (rand == 0 || rand == 1)
         {
@@ -32,6 +30,7 @@ public class CivilianHandler : MonoBehaviour {
         {
             IsMale = false;
         }
+        Civilian[rand].transform.parent.transform.parent.GetChild(1).transform.GetChild(0).GetComponent<TrainEnemyBehaviour>().Ismale = IsMale;
         // Calls for help every 2.5 s after 1 s, until Escape cancels them.
         InvokeRepeating("PlayHelpSound", 1f, 2.5f);
     }

@@ -29,6 +29,10 @@ public class FPSInputControllerMobile : MonoBehaviour
             {
                 SwitchButton.SetActive(true);
             }
+            else
+            {
+                SwitchButton.SetActive(false);
+            }
         }
         else
         {
@@ -71,8 +75,8 @@ public class FPSInputControllerMobile : MonoBehaviour
     public bool isDoingZoom;
     void Update()
     {
-        // && binds before ||, so the F key fires even when GamePlayController.isOver is set.
-        if (shootUp && !GamePlayController.isOver || Input.GetKey(KeyCode.F))
+        // The button or the F key fires, but not once GamePlayController.isOver is set.
+        if ((shootUp || Input.GetKey(KeyCode.F)) && !GamePlayController.isOver)
         {
             shoot();
         }

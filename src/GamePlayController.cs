@@ -402,9 +402,8 @@ public class GamePlayController : MonoBehaviour {
 		myBonus = myBonus + bonus;
 		scoreTxt.text = myScore.ToString ();
 		PlayerPrefs.SetInt ("PlayerGameScore",myScore);
-		// LevelBonus is set to the running score here, not to myBonus, and that overwrites
-		// whatever addBonus had stored.
-		PlayerPrefs.SetInt ("LevelBonus", myScore);
+		// LevelBonus is set to the running bonus, which overwrites whatever addBonus had stored.
+		PlayerPrefs.SetInt ("LevelBonus", myBonus);
 	}
 
 	public void ReducePlayerHealth(float OriginalHealth, float CurrentHealth)

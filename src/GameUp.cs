@@ -253,9 +253,8 @@ public class GameUp : MonoBehaviour {
 	private float timer;
 	public void collectReward()
 	{
-		// Cash, gold and score are multiplied by counter, but LevelBonus is added once without it,
-		// even though the screen shows it multiplied.
-		GameC.UpdateCash (PlayerPrefs.GetInt("CashReward")*counter + PlayerPrefs.GetInt ("LevelBonus"));
+		// Cash, gold, LevelBonus and score are all multiplied by counter, as the screen shows them.
+		GameC.UpdateCash (PlayerPrefs.GetInt("CashReward")*counter + PlayerPrefs.GetInt ("LevelBonus")*counter);
 		GameC.UpdateGold (PlayerPrefs.GetInt("GoldReward")*counter);
 		GameC.UpdateScore(PlayerPrefs.GetInt("PlayerGameScore")*counter);
 		

@@ -188,14 +188,11 @@ public class TapJoy_Controller : MonoBehaviour {
 
 
 
-    /// <summary>
-    /// This only logs; the placement name is not added to the text.
-    /// </summary>
     public void HandlePlacementRequestSuccess(TJPlacement placement)
 	{ 
 		if (placement.IsContentAvailable ()) {
-			Debug.Log ("C#: Content available for ");
-			output = "Content available for ";
+			Debug.Log ("C#: Content available for " + placement.GetName());
+			output = "Content available for " + placement.GetName();
 
 		}
 	}
