@@ -27,7 +27,7 @@ public class GameController : MonoBehaviour {
 			nextTargetXp = PlayerPrefs.GetInt ("NextTargetXp");
 		}
 		foreach (GameObject m in Menus) {
-			if (m != null && m.activeSelf && currentMenu == null) {
+			if (m.activeSelf && currentMenu == null) {
 				currentMenu = m.name;
 			}
 		}
@@ -36,7 +36,7 @@ public class GameController : MonoBehaviour {
 
 	void Start () {
 		string status = PlayerPrefs.GetString ("GameStatus");
-		if ((status == "GameUp" || status == "GameOver") && GameUpPanel != null) {
+		if (status == "GameUp" || status == "GameOver") {
 			GameUpPanel.SetActive (true);
 		}
 	}
@@ -66,9 +66,7 @@ public class GameController : MonoBehaviour {
 
 	void ShowOnly (GameObject[] panels, string panelName) {
 		foreach (GameObject p in panels) {
-			if (p != null) {
-				p.SetActive (p.name == panelName);
-			}
+			p.SetActive (p.name == panelName);
 		}
 	}
 
@@ -130,8 +128,6 @@ public class GameController : MonoBehaviour {
 	}
 
 	void Show (Text txt, int value) {
-		if (txt != null) {
-			txt.text = value.ToString ();
-		}
+		txt.text = value.ToString ();
 	}
 }

@@ -29,7 +29,7 @@ public class Gun : MonoBehaviour {
 			GamePlayController gpc = FindObjectOfType<GamePlayController> ();
 			TrainEnemyBehaviour enemy = hit.collider.GetComponentInParent<TrainEnemyBehaviour> ();
 			string part = hit.collider.tag;
-			if (gpc != null && (part == "Head" || part == "Body" || part == "Legs")) {
+			if (part == "Head" || part == "Body" || part == "Legs") {
 				gpc.getHitPoint (part);
 			}
 			if (enemy != null) {
@@ -41,7 +41,7 @@ public class Gun : MonoBehaviour {
 					enemy.ApplyDamage (damage);
 					takenOut = enemy.health <= 0;
 				}
-				if (takenOut && gpc != null) {
+				if (takenOut) {
 					gpc.getTarget (1);
 					gpc.getScore (killScore);
 				}

@@ -15,14 +15,9 @@ public class PopUp : MonoBehaviour {
 
 	public void ButtonAction () {
 		if (action == "addreward") {
-			GameController gc = FindObjectOfType<GameController> ();
-			if (gc != null) {
-				gc.UpdateCash (100);
-			}
+			FindObjectOfType<GameController> ().UpdateCash (100);
 		} else if (action == "RewardedVideo") {
-			if (AllAds.Instance != null) {
-				AllAds.Instance.RandomIncentivizedAdsShow ();
-			}
+			AllAds.Instance.RandomIncentivizedAdsShow ();
 		} else if (action == "review") {
 			Application.OpenURL ("https://play.google.com/store/apps/details?id=" + Application.bundleIdentifier);
 			PlayerPrefs.SetString ("Review", "Done");
