@@ -259,7 +259,7 @@ public class LevelTests
 		Host.Frame();
 		Input.assualtShooting(false);
 		string log = Play.Out(() => Host.Run(1.1f));
-		Assert.Single(log.Split('\n').Where(l => l.Contains("DoorOpening")));
+		Assert.Single(log.Split('\n'), l => l.Contains("DoorOpening"));
 		Assert.True(Animal.Alert);
 		Input.assualtShooting(true);
 		Input.assualtShooting(false);
