@@ -39,8 +39,10 @@ public class Bullet_Preset_Controller : MonoBehaviour
 	}
 	void Update ()
 	{
-		if(Physics.Raycast(transform.localPosition , Vector3.forward , out hit))
+		// The distance to the target is measured once, on the first frame the ray finds it.
+		if(CamCheck && Physics.Raycast(transform.localPosition , Vector3.forward , out hit))
 		{
+			CamCheck = false;
 			Debug.DrawLine(transform.localPosition , hit.transform.position);
 			print(hit.collider.gameObject.name);
 			Distance = hit.distance;

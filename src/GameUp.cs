@@ -221,6 +221,7 @@ public class GameUp : MonoBehaviour {
 			timer+=Time.deltaTime;
 			if(timer >=0.5f)
 			{
+			timer=0;
 			xpBoost++;
 			xpBar.fillAmount=xpBoost*1f/GameC.nextTargetXp;
 			XPReward.text="LvL "+GameC.currentLvl.ToString();

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityStandardAssets.ImageEffects;
 using Xunit;
 
 public class LevelTests
@@ -330,10 +331,21 @@ public class LevelTests
 		Assert.Equal(0.05f, Time.timeScale, 2);
 		Assert.Equal("Body Shot", Play.Text("Hit"));
 		Assert.True(Enemy("StillEnemy").gameObject.activeSelf);
-		for (int i = 0; i < 20000 && !Play.Get<Bullet_Preset_Controller>().Explosion.activeSelf; i++) Host.Frame();
+		Bullet_Preset_Controller bullet = Play.Get<Bullet_Preset_Controller>();
+		Host.Run(2.6f); // mid-flight: time speeds back up under motion blur
+		Assert.True(bullet.Cam.GetComponent<MotionBlur>().enabled);
+		Assert.True(Time.timeScale > 0.9f);
+		Host.Run(1.5f); // near the end: slowed again, the camera pulled off the bullet and looking at the body
+		Assert.False(bullet.Cam.GetComponent<MotionBlur>().enabled);
+		Assert.True(Time.timeScale < 0.1f);
+		Transform cam = bullet.Cam.transform;
+		Assert.True(Vector3.Distance(cam.position, bullet.transform.position) > 0.2f);
+		Vector3 body = Enemy("StillEnemy").transform.position + Vector3.up * 1.2f;
+		Assert.True(Vector3.Distance(cam.forward, (body - cam.position).normalized) < 0.01f);
+		for (int i = 0; i < 300 && !bullet.Explosion.activeSelf; i++) Host.Frame();
 		Assert.Equal(0.5f, Time.timeScale, 2);
 		Assert.False(Play.Find("Bullet").GetComponent<MeshRenderer>().enabled);
-		Host.Run(90);
+		Host.Run(8.2f);
 		Assert.Equal(1, Time.timeScale);
 		Assert.Null(Play.Find("BulletCam(Clone)"));
 	}

@@ -156,7 +156,10 @@ public class MenuTests
 		foreach (var (name, shown) in new[] { ("LevelRewardCash", "200"), ("LevelRewardGold", "20"), ("BonusRewardCash", "50"), ("RunScore", "700"), ("XP", "4") })
 			Assert.Equal(shown, Play.Text(name));
 		Assert.False(up.CollectButtton.activeSelf);
-		Host.Run(3);
+		Host.Run(1.1f); // one XP each 0.5 s
+		Assert.Equal("2/100", Play.Text("XPNeeded"));
+		Assert.False(up.CollectButtton.activeSelf);
+		Host.Run(1);
 		Assert.Equal(0.04f, up.xpBar.fillAmount, 3);
 		Assert.Equal("4/100", Play.Text("XPNeeded"));
 		Assert.True(up.CollectButtton.activeSelf);
