@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -44,6 +45,7 @@ public static class Program
 			case "wait": Host.Run(float.Parse(w[1], CultureInfo.InvariantCulture)); break;
 			case "network": Network(w[1], w[2], w[3]); break;
 			case "screen": Screen(); break;
+			case "look": Look(w[1].Replace('_', ' ')); break;
 			default: throw new ArgumentException("unknown act " + w[0]);
 		}
 	}
@@ -81,8 +83,35 @@ public static class Program
 	/// <summary>Prints the scene and its active texts.</summary>
 	public static void Screen()
 	{
-		Console.WriteLine("[screen] " + Application.loadedLevelName);
+		Console.WriteLine("[screen] " + Application.loadedLevelName + (Time.timeScale != 1 ? " (time scale " + Time.timeScale.ToString(CultureInfo.InvariantCulture) + ")" : ""));
 		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.text != "" && t.alpha > 0))
 			Console.WriteLine("  " + t.name + ": " + t.text);
+	}
+
+	/// <summary>Prints an object of the scene, active or not, and what each of its components holds: its
+	/// public bools, numbers, strings, enums, vectors and objects (by name), and an animator's values.</summary>
+	static void Look(string name)
+	{
+		var all = (List<GameObject>)typeof(Host).GetField("objects", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		GameObject g = all.Where(x => x.name == name).OrderBy(x => !x.activeInHierarchy).FirstOrDefault();
+		if (g == null) throw new ArgumentException("no object " + name);
+		Console.WriteLine("[look] " + g.name + " active=" + g.activeInHierarchy + " position=" + g.transform.position);
+		foreach (Component c in g.GetComponents<Component>())
+		{
+			string line = "  " + c.GetType().Name;
+			foreach (MemberInfo m in c.GetType().GetMembers().Where(m => m.DeclaringType != typeof(Component) && m.DeclaringType != typeof(UnityEngine.Object)).OrderBy(m => m.Name != "enabled"))
+			{
+				PropertyInfo p = m as PropertyInfo;
+				Type t = m is FieldInfo f ? f.FieldType : p != null && p.CanRead && p.GetIndexParameters().Length == 0 ? p.PropertyType : null;
+				if (t == null) continue;
+				object v;
+				try { v = p != null ? p.GetValue(c) : ((FieldInfo)m).GetValue(c); } catch (Exception) { continue; }
+				if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(Vector3)) line += " " + m.Name + "=" + System.Convert.ToString(v, CultureInfo.InvariantCulture);
+				else if (typeof(UnityEngine.Object).IsAssignableFrom(t)) line += " " + m.Name + "=" + (v is UnityEngine.Object o && o ? o.name : "null");
+			}
+			if (c is Animator a)
+				line += " values:" + string.Concat(((Dictionary<string, bool>)typeof(Animator).GetField("values", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(a)).Select(kv => " " + kv.Key + "=" + kv.Value));
+			Console.WriteLine(line);
+		}
 	}
 }

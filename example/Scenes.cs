@@ -80,6 +80,7 @@ public static class Scenes
 			.Select((n, i) => Obj(n, canvas, i == 0)).ToArray();
 		GameObject tasks = gc.Menus[3];
 		gc.TaskTabs = new[] { Obj("DailyTasks", tasks), Obj("GameAch", tasks, false) };
+		foreach (GameObject panel in gc.Menus.Concat(gc.TaskTabs)) Label(panel.name + "Text", panel, panel.name);
 		gc.CashTxt = Label("Cash", canvas);
 		gc.GoldTxt = Label("Gold", canvas);
 		gc.XPTxt = Label("XP", canvas);
