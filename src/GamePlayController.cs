@@ -200,6 +200,7 @@ public class GamePlayController : MonoBehaviour {
 	{
 		PlayerPrefs.SetString ("GameStatus", "GameOver");
 		GamePlayController.isOver = true;
+		isTimeUp = true;
 		isGameStarted = false;
 		ControllerObj.SetActive (false);
 
@@ -251,8 +252,8 @@ public class GamePlayController : MonoBehaviour {
 		targetText.text = (total_target - targetKilled).ToString();
 		progressTxt.text = PlayerPrefs.GetString("GPTarget")+" Remaining";
 
-		// isTimeUp guards against starting the win sequence once time is out. Every call at or
-		// past the target starts OnGameUp again.
+		// isTimeUp, set once the loss or the win sequence starts, keeps the win sequence from
+		// starting after time is out or a second time.
 		if (targetKilled >= total_target) 
 		{
 			if(!isTimeUp)
@@ -286,6 +287,7 @@ public class GamePlayController : MonoBehaviour {
 	private IEnumerator OnGameUp()
 	{
 		isOver = true;
+		isTimeUp = true;
 		ControllerObj.SetActive (false);
 		PlayerPrefs.SetString ("GameStatus", "GameUp");
 		isGameStarted = false;

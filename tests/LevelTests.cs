@@ -46,7 +46,10 @@ public class LevelTests
 		Assert.Null(Play.Find("Controls"));
 		Host.Run(4.5f);
 		Assert.True(Play.Find("LevelUp").activeSelf);
-		Host.Run(8);
+		Gpc.getTarget(1); // a kill past the target starts no second win sequence
+		Host.Run(2.5f);
+		Assert.Null(Play.Find("FadeIn"));
+		Host.Run(5.5f);
 		Assert.Equal("Main", Application.loadedLevelName);
 		Assert.True(Play.Find("GameUp").activeSelf);
 	}
@@ -58,6 +61,10 @@ public class LevelTests
 		Host.Run(4.5f);
 		Assert.Equal("GameOver", PlayerPrefs.GetString("GameStatus"));
 		Assert.True(GamePlayController.isOver);
+		Gpc.getTarget(4); // the target reached after time is out wins nothing
+		Host.Frame();
+		Assert.Equal("GameOver", PlayerPrefs.GetString("GameStatus"));
+		Assert.Equal(2, PlayerPrefs.GetInt("Season1Primary_LevelComp"));
 		Host.Run(4.5f);
 		Assert.True(Play.Find("LevelFail").activeSelf);
 		Assert.Null(Play.Find("Player"));
