@@ -198,6 +198,9 @@ public class GamePlayController : MonoBehaviour {
 	/// </summary>
 	public IEnumerator OnGameOver()
 	{
+		// A level already won or lost is not lost again.
+		if (isTimeUp)
+			yield break;
 		PlayerPrefs.SetString ("GameStatus", "GameOver");
 		GamePlayController.isOver = true;
 		isTimeUp = true;

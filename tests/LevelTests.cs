@@ -47,8 +47,11 @@ public class LevelTests
 		Host.Run(4.5f);
 		Assert.True(Play.Find("LevelUp").activeSelf);
 		Gpc.getTarget(1); // a kill past the target starts no second win sequence
+		Gpc.ReducePlayerHealth(100, 0); // nor does a fatal hit after the win start the loss
 		Host.Run(2.5f);
 		Assert.Null(Play.Find("FadeIn"));
+		Assert.Equal("GameUp", PlayerPrefs.GetString("GameStatus"));
+		Assert.Null(Play.Find("LevelFail"));
 		Host.Run(5.5f);
 		Assert.Equal("Main", Application.loadedLevelName);
 		Assert.True(Play.Find("GameUp").activeSelf);
