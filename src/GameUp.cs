@@ -226,12 +226,13 @@ public class GameUp : MonoBehaviour {
 			xpBar.fillAmount=xpBoost*1f/GameC.nextTargetXp;
 			XPReward.text="LvL "+GameC.currentLvl.ToString();
 			XPNeededTxt.text=xpBoost.ToString()+ "/" + GameC.nextTargetXp.ToString();
-			// Stops once either the level cap or the earned XP is reached; the collect button
-			// appears only when the earned XP is reached.
+			// Stops once either the level cap or the earned XP is reached, and the collect button
+			// appears.
 			if(xpBoost>=GameC.nextTargetXp)
 			{
 				xpBar.fillAmount=1;
 				isBoost=false;
+				CollectButtton.SetActive(true);
 				if(LvLParticles!=null)
 					LvLParticles.Play(true);
 				XPReward.text="LvL "+GameC.currentLvl.ToString();

@@ -14,13 +14,13 @@ public class MenuTests
 	static string Line(string log, string start) { return log.Split('\n').Select(l => l.Trim()).First(l => l.StartsWith(start)); }
 
 	/// <summary>Main opened after a level: the run's keys as a level stores them, then the results panel.</summary>
-	static GameUp Results(string status, int level = 1)
+	static GameUp Results(string status, int level = 1, int xp = 4)
 	{
 		Play.Start();
 		PlayerPrefs.SetString("GameStatus", status);
 		PlayerPrefs.SetInt("CashReward", 200);
 		PlayerPrefs.SetInt("GoldReward", 20);
-		PlayerPrefs.SetInt("XpReward", 4);
+		PlayerPrefs.SetInt("XpReward", xp);
 		PlayerPrefs.SetInt("LevelBonus", 50);
 		PlayerPrefs.SetInt("PlayerGameScore", 700);
 		PlayerPrefs.SetString("GPSeason", "Season1");
@@ -172,6 +172,10 @@ public class MenuTests
 		foreach (string key in new[] { "CashReward", "GoldReward", "LevelBonus", "GameStatus", "XpReward", "PlayerGameScore" })
 			Assert.False(PlayerPrefs.HasKey(key), key);
 		Assert.Null(Play.Find("GameUp"));
+		up = Results("GameUp", xp: 250); // more than the next level takes: the bar stops at its end
+		Host.Run(100.1f);
+		Assert.Equal("200/200", Play.Text("XPNeeded"));
+		Assert.True(up.CollectButtton.activeSelf);
 	}
 
 	[Fact]
