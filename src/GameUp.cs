@@ -161,6 +161,8 @@ public class GameUp : MonoBehaviour {
 				if (gc != null) {
 						gc.UpdateCash (500);
 				}
+				// The bonus is paid once: its button goes, and the locked one stays.
+				BonusUnlocked.SetActive (false);
 
 				BonusOnTitle.text = "Congratulations";
 				CongratsPanelCenterText.text = "You have got 500 cash.Play next levels to get more bonus";

@@ -218,6 +218,8 @@ public class MenuTests
 		Assert.Equal("Congratulations", up.BonusOnTitle.text);
 		Assert.Equal("500", Play.Text("Cash"));
 		Assert.Equal(2, PlayerPrefs.GetInt("val"));
+		Assert.False(up.BonusUnlocked.activeSelf); // no second tap, no second 500
+		Assert.True(up.BonusLocked.activeSelf);
 		up.CloseBonusPanel();
 		Assert.False(up.CongratsPanel.activeSelf);
 		up.LockedBonusFunction();
