@@ -81,8 +81,8 @@ public class DoorAnims : MonoBehaviour
 
     void PlayHeliRunTimeSOund()
     {
-        // Skipped during any time scaling, including slow motion, and after game over.
-        if(Time.timeScale == 1 && !GamePlayController.isOver)
+        // Skipped during any time scaling, including slow motion, after game over, and with sounds off.
+        if(Time.timeScale == 1 && !GamePlayController.isOver && PlayerPrefs.GetString("Sounds") == "True")
         {
             int rand = 0;
             rand = Random.Range(0, HeliRunTimeVoices.Length);
@@ -114,12 +114,15 @@ public class DoorAnims : MonoBehaviour
 
     void PlayDoorOpenSound()
     {
-        AudioSource.PlayClipAtPoint(DoorOpeningSound, Camera.main.transform.position);
+        if (PlayerPrefs.GetString("Sounds") == "True")
+        {
+            AudioSource.PlayClipAtPoint(DoorOpeningSound, Camera.main.transform.position);
+        }
     }
 
     void PlayHornSound()
     {
-        if (Camera.main)
+        if (Camera.main && PlayerPrefs.GetString("Sounds") == "True")
         {
             AudioSource.PlayClipAtPoint(HornSOund, Camera.main.transform.position);
         }
