@@ -58,8 +58,8 @@ public class CivilianHandler : MonoBehaviour {
     {
         if(IsMale)
         {
-            // No clip is played while there is no main camera.
-            if (Camera.main != null)
+            // No clip is played while there is no main camera, or with sounds off.
+            if (Camera.main != null && PlayerPrefs.GetString("Sounds") == "True")
             {
                 helpRand = Random.Range(0, MaleHelpVoice.Length);
                 AudioSource.PlayClipAtPoint(MaleHelpVoice[helpRand], Camera.main.transform.position);
@@ -68,7 +68,7 @@ public class CivilianHandler : MonoBehaviour {
 
         }else
         {
-            if (Camera.main != null)
+            if (Camera.main != null && PlayerPrefs.GetString("Sounds") == "True")
             {
                 helpRand = Random.Range(0, FemaleHelpVoice.Length);
                 AudioSource.PlayClipAtPoint(FemaleHelpVoice[helpRand], Camera.main.transform.position);

@@ -237,10 +237,10 @@ public class LevelTests
 		log = Play.Out(() => Host.Run(1.1f));
 		Assert.All(doors.Doors, d => Assert.True(d.enabled));
 		Assert.Contains("[sound] DoorOpening", log);
-		PlayerPrefs.SetString("Sounds", "False"); // sounds turned off: none of the train's plays
+		PlayerPrefs.SetString("Sounds", "False"); // sounds turned off: none of the train's plays, nor the hostage's calls
 		doors.OpenAllDoors();
 		log = Play.Out(() => Host.Run(15.1f));
-		foreach (string sound in new[] { "HeliVoice", "Horn", "DoorOpening" })
+		foreach (string sound in new[] { "HeliVoice", "Horn", "DoorOpening", "Help" })
 			Assert.DoesNotContain(sound, log);
 	}
 
