@@ -286,17 +286,17 @@ public class TrainEnemyBehaviour : MonoBehaviour {
     }
 
     /// <summary>
-    /// The gunshot, the hijacker's death sound and the shoot animation need the "Sounds" preference
-    /// to be "True". The civilian's scream plays whatever that setting is.
+    /// The gunshot and the hijacker's death sound need the "Sounds" preference to be "True". The
+    /// shoot animation and the civilian's scream play whatever that setting is.
     /// </summary>
     public void KillAndDie()
     {
         Civilian.GetComponent<Animator>().SetTrigger("Die1");
+        trainEnimController.PlayShootOfHijacking();
         if (PlayerPrefs.GetString("Sounds").Equals("True"))
         {
             AudioSource.PlayClipAtPoint(HijackingFire, Camera.main.transform.position);
             PlayDieSound();
-            trainEnimController.PlayShootOfHijacking();
         }
         if (Ismale)
         {
