@@ -286,8 +286,8 @@ public class TrainEnemyBehaviour : MonoBehaviour {
     }
 
     /// <summary>
-    /// The gunshot and the hijacker's death sound need the "Sounds" preference to be "True". The
-    /// shoot animation and the civilian's scream play whatever that setting is.
+    /// The gunshot, the hijacker's death sound and the civilian's scream need the "Sounds"
+    /// preference to be "True". The shoot animation plays whatever that setting is.
     /// </summary>
     public void KillAndDie()
     {
@@ -297,15 +297,15 @@ public class TrainEnemyBehaviour : MonoBehaviour {
         {
             AudioSource.PlayClipAtPoint(HijackingFire, Camera.main.transform.position);
             PlayDieSound();
-        }
-        if (Ismale)
-        {
-            AudioSource.PlayClipAtPoint(MaleDieSound, Camera.main.transform.position);
-        }
-        else
-        {
-            AudioSource.PlayClipAtPoint(FemaleDieSound, Camera.main.transform.position);
+            if (Ismale)
+            {
+                AudioSource.PlayClipAtPoint(MaleDieSound, Camera.main.transform.position);
+            }
+            else
+            {
+                AudioSource.PlayClipAtPoint(FemaleDieSound, Camera.main.transform.position);
 
+            }
         }
         var handler = FindObjectOfType<CivilianHandler>();
         if(handler != null)
