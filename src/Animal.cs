@@ -111,7 +111,8 @@ public class Animal : MonoBehaviour {
 		path = new NavMeshPath();
 		currTarget = getPos();
 
-		// An infinite x means the sample failed, so move starts itself again to try another point.
+		// An infinite x means the sample failed, so move starts itself again on the next frame to
+		// try another point.
 		if(currTarget.x != Mathf.Infinity) {
 			agent.SetDestination(currTarget);
 			indexOfIdle = Random.Range(0,idleAnim.Length);
@@ -125,6 +126,7 @@ public class Animal : MonoBehaviour {
 			isStop = false;
 		
 		} else {
+			yield return null;
 			StartCoroutine(move());
 		}
 		
