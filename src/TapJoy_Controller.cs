@@ -29,15 +29,11 @@ public class TapJoy_Controller : MonoBehaviour {
     }
 
     /// <summary>
-    /// Connect handlers are hooked here, but the placement handlers are hooked in OnEnable.
     /// Placements are built now only if the SDK is already connected; otherwise
-    /// HandleConnectSuccess builds them.
+    /// HandleConnectSuccess, hooked in OnEnable, builds them.
     /// </summary>
     void Start()
 	{   
-        Tapjoy.OnConnectSuccess += HandleConnectSuccess;
-        Tapjoy.OnConnectFailure += HandleConnectFailure;
-
 
         if (Tapjoy.IsConnected)
         {
@@ -59,6 +55,8 @@ public class TapJoy_Controller : MonoBehaviour {
 	void OnEnable()
 	{
 		Debug.Log("Enable -- Adding Tapjoy Placement delegates");
+		Tapjoy.OnConnectSuccess += HandleConnectSuccess;
+		Tapjoy.OnConnectFailure += HandleConnectFailure;
 		TJPlacement.OnRequestSuccess += HandlePlacementRequestSuccess;
 		TJPlacement.OnRequestFailure += HandlePlacementRequestFailure;
 		TJPlacement.OnContentReady += HandlePlacementContentReady;
